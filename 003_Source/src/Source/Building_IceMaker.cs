@@ -12,7 +12,7 @@ namespace MadeFromIce
 	{
 		private float IceProgress;
 
-		private const float TEMPRETURE_THRESHOULD = -3f;
+		private const float TEMPERATURE_THRESHOLD = -3f;
 
 
 		public override void ExposeData()
@@ -34,7 +34,7 @@ namespace MadeFromIce
 			}
 
 			// 温度に応じて処理
-			if (this.Position.GetTemperature() <= TEMPRETURE_THRESHOULD)
+			if (this.Position.GetTemperature() <= TEMPERATURE_THRESHOLD)
 			{
 				IceProgress += 0.016666f;
 			}
