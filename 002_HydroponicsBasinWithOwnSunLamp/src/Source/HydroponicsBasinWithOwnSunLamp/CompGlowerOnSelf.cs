@@ -74,8 +74,7 @@ namespace HydroponicsBasinWithOwnSunLamp
 
         private void spawnLits()
 		{
-            List<IntVec3> parentCells = getOwnCells();
-            foreach (IntVec3 spawnCell in parentCells)
+            foreach (IntVec3 spawnCell in getOwnCells())
             {
                 Thing thing = ThingMaker.MakeThing(ThingDef.Named("MinimumSunLamp"));
                 childs.Add(thing);
